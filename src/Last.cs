@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Picks the enemy with the most remaining path; a value of 0 is skipped as unknown.
+/// </summary>
+public class Last : TargetType
+{
+    private EnemyHitbox lastEnemy;
+
+    public override Transform Search(Transform tower, float range)
+    {
+        //list of all the enemies in the range is stored here
+        IEnumerable<EnemyHitbox> _enemies = tower.gameObject.GetComponentInChildren<TowerEnemyDetection>().Enemies;
+
+        //if no enemies are around return
+        if (_enemies.Count() == 0)
+        {
+            return null;
+        }
+
+        //all the distances will be higher then 0
+        float distanceTraveled = 0f;
+
+        foreach (EnemyHitbox hitbox in _enemies)
+        {
+            //get the distance traveled for enemy
+            float _distanceTraveled = hitbox.Enemy.GetComponent<EnemyMovement>().LastRemainingDistance;
+            // Starts at 0, so only positive remaining distances can win.
+            if (_distanceTraveled != 0f && _distanceTraveled > distanceTraveled && !hitbox.Enemy.IsDead)
+            {
+                distanceTraveled = _distanceTraveled;
+                lastEnemy = hitbox;
+            }
+        }
+
+        if (lastEnemy != null && Vector3.Distance(tower.position, new Vector3(lastEnemy.transform.position.x, tower.position.y, lastEnemy.transform.position.z)) < range && !lastEnemy.Enemy.IsDead)
+        {
+            //if all is ok return enemy
+            return lastEnemy.transform;
+        }
+
+        return null;
+    }
+}

@@ -51,6 +51,7 @@ public class AudioManager : MonoBehaviour
         }
 
         DontDestroyOnLoad(gameObject);
+        StartCoroutine(PlayStartTheme());
     }
 
     #endregion

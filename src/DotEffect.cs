@@ -17,3 +17,5 @@ public class DotEffect
     public string DotImpactVFXKey { get; set; }
     public GameObject CurrentVFX { get; set; }
 }
+
+public enum DotType { DOT }

@@ -1,5 +1,5 @@
 using System;
-using TargetType;
+using static TargetType;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

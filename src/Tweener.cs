@@ -333,3 +333,13 @@ public class Tweener : MonoBehaviour
         });
     }
 }
+
+public enum UIAnimationTypes
+{
+    Move,
+    Fade,
+    Scale,
+    ScaleX,
+    ScaleY,
+    RotateZ
+}

@@ -11,7 +11,7 @@ namespace Example
         public static void Main(string[] args)
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Hexaguard");
+            string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TowerDefence");
             for (int i = 0; i < args.Length - 1; i++)
                 if (args[i] == "--data") data = args[i + 1];
             Directory.CreateDirectory(data);

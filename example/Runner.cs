@@ -114,7 +114,7 @@ namespace Example
         {
             if (w.Length == 0 || !w[0].Contains('.')) return "call needs COMPONENT.METHOD";
             string typeName = w[0].Substring(0, w[0].LastIndexOf('.')), method = w[0].Substring(w[0].LastIndexOf('.') + 1);
-            Component c = go.GetComponents<Component>().FirstOrDefault(x => x != null && x.GetType().Name == typeName);
+            object c = typeName == "GameObject" ? go : go.GetComponents<Component>().FirstOrDefault(x => x != null && IsA(x.GetType(), typeName));
             if (c == null) return "no component " + typeName + " on " + go.name;
             string[] args = w.Skip(1).ToArray();
             foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == method))
@@ -125,11 +125,23 @@ namespace Example
                 try { for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue; }
                 catch (FormatException) { continue; }
                 object result = m.Invoke(c, values);
-                if (m.ReturnType != typeof(void)) output.WriteLine("=> " + result);
+                if (m.ReturnType != typeof(void)) output.WriteLine("=> " + Format(result));
                 return null;
             }
             return "no method " + typeName + "." + method + " taking " + args.Length + " arguments";
         }
+
+        private static bool IsA(Type t, string name) => t != null && (t.Name == name || IsA(t.BaseType, name));
+
+        private static string Format(object v) => v switch
+        {
+            float f => F(f),
+            Color c => "(" + F(c.r) + ", " + F(c.g) + ", " + F(c.b) + ", " + F(c.a) + ")",
+            Vector3 p => "(" + F(p.x) + ", " + F(p.y) + ", " + F(p.z) + ")",
+            Material m => m.name + " " + Format(m.color),
+            null => "null",
+            _ => v.ToString()
+        };
 
         private static object Convert(string s, Type t)
         {

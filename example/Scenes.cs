@@ -22,6 +22,7 @@ namespace Example
             Host.AddScene("MainMenu", MainMenu);
             Host.AddScene("Campaign", Campaign);
             foreach (string level in LevelNames) Host.AddScene(level, () => LevelScene.Build(level));
+            Host.AddScene("Grid Tool", GridScene.Build);
         }
 
         public static AudioMixer Mixer;
@@ -88,7 +89,7 @@ namespace Example
             EventSystem();
             GameObject canvas = Canvas("SplashCanvas");
             GameObject splash = Ui("Splashscreen", canvas, typeof(AudioSource));
-            GameObject[] parts = new[] { "MagicOrbLeft", "MagicOrbRight", "Amulet", "HexaguardTitle" }
+            GameObject[] parts = new[] { "MagicOrbLeft", "MagicOrbRight", "Amulet", "GameTitle" }
                 .Select(n => { GameObject g = Image(n, splash).gameObject; g.AddComponent<AudioSource>(); return g; }).ToArray();
             SplashscreenAnimEvents events = Add<SplashscreenAnimEvents>(splash, ("magicOrbLeft", parts[0]), ("magicOrbRight", parts[1]),
                 ("amulet", parts[2]), ("hexaguardTitle", parts[3]), ("sceneLoader", Add<SceneLoader>(splash)));
@@ -116,13 +117,13 @@ namespace Example
             GameObject settings = Off(Ui("Settings", menu));
             GameObject credits = Off(Ui("Credits", menu));
             MainMenuButtonHandler handler = Add<MainMenuButtonHandler>(menu, ("settingsUI", settings), ("creditsUI", credits));
-            Text("Title", menu, "Hexaguard");
+            Text("Title", menu, "Tower Defence");
             Button("CampaignButton", menu, handler.GoToCampaign, "Campaign");
             Button("SettingsButton", menu, handler.OpenSettings, "Settings");
             Button("AchievementsButton", menu, handler.OpenAchievements, "Achievements");
             Button("CreditsButton", menu, () => handler.ToggleCredits(true), "Credits");
 
-            Text("CreditsText", credits, "Made by the Hexaguard team");
+            Text("CreditsText", credits, "Made by the game's team");
             Button("CreditsBackButton", credits, () => handler.ToggleCredits(false), "Back");
 
             SettingsMenu settingsMenu = Add<SettingsMenu>(settings);

@@ -3,7 +3,8 @@ namespace UnityEngine
 {
     public sealed class Light : Behaviour
     {
-        public float intensity { get; set; } = 1f;
+        private float lightIntensity = 1f;
+        public float intensity { get => lightIntensity; set => lightIntensity = value < 0f ? 0f : value; }
         public Color color { get; set; } = Color.white;
     }
 

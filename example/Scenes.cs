@@ -79,7 +79,8 @@ namespace Example
                 ("levelSaveItems", new[] { New<LevelSaveItem>(("isUnlocked", true)), New<LevelSaveItem>() }),
                 ("sidelevelSaveItems", new[] { New<LevelSaveItem>(("sidelevelConnectedToLevel", 1)) }))));
             Add<LevelDataManager>(save);
-            return window;
+            // This scene's copy destroys itself when one is kept from an earlier scene, whose window is the one shown.
+            return AchievementManager.instance != null ? AchievementManager.instance.transform.Find("AchievementCanvas/AchievementWindow").gameObject : window;
         }
 
         private static void Splashscreen()

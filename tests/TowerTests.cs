@@ -103,7 +103,7 @@ namespace Tests
             string output = RunSideLevel(Place("ShootingTowerItem", 921, 630).Concat(Select(921, 630))
                 .Concat(new[] { "click UpgradeButton1", "click UpgradeButton1", "wait 16" })
                 .Concat(Enumerable.Range(0, 60).SelectMany(i => new[] { "click NextTargetButton", "wait 1", "show", "call Head Transform.get_eulerAngles" })).ToArray());
-            string[] shows = GameRun.Shows(output).Skip(0).ToArray();
+            string[] shows = GameRun.Shows(output);
             string[] yaws = Results(output);
             var enemy = new Regex(@"ObjectPooler/(\w+)Pool/\w+\(Clone\)/Hitbox \[Enemy\] at \((-?[\d.]+), [\d.]+, (-?[\d.]+)\)");
             const double tx = -0.866, tz = 2;

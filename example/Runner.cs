@@ -54,6 +54,8 @@ namespace Example
             {
                 case "click":
                     if (!go.activeInHierarchy) return "not active " + w[1];
+                    // A CanvasGroup that blocks no raycasts lets the pointer pass through, as in Unity.
+                    if (go.GetComponentsInParent<CanvasGroup>().Any(g => !g.blocksRaycasts)) return null;
                     Host.PointerOverUI = true;
                     try
                     {

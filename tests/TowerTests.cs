@@ -181,6 +181,20 @@ namespace Tests
             Assert.All(r.Where((v, i) => i % 2 == 1), v => Assert.Equal("1.50", v));
         }
 
+        // Wave 3's Ogre walks alone (its goblins are gone) past an Archer with Hot Rounds (burn priority 1, 6 s) on N2, then a plain Archer (priority 0, 4 s) on N6.
+        // The plain Archer's later hits do not replace the running burn: it goes out 6 s after the last Hot Rounds hit (Ogre near x 8.3), not 4 s after the plain one's (near x 12.4).
+        [Fact]
+        public void DotOfLowerPriorityDoesNotReplaceTheRunningOne()
+        {
+            string[] r = Results(Run(Place("ShootingTowerItem", 765, 630).Concat(Select(765, 630)).Concat(new[] { "click UpgradeButton2", "frames 2" })
+                .Concat(Place("ShootingTowerItem", 1077, 630)).Append("wait 58")
+                .Concat(Enumerable.Range(0, 32).SelectMany(i => new[] { "wait 0.5", "call Ogre(Clone) Transform.get_position", "call BurnVFX(Clone) GameObject.get_activeInHierarchy" })).ToArray()));
+            var probes = Enumerable.Range(0, r.Length / 2).Select(i => (x: Parse(r[2 * i].Trim('(', ')').Split(", ")[0]), burning: r[2 * i + 1] == "True")).ToList();
+            Assert.Contains(probes, p => p.x > 9.5 && p.x < 13.5);
+            Assert.All(probes.Where(p => p.x > -2 && p.x < 6), p => Assert.True(p.burning, $"the Ogre at x {p.x} burns"));
+            Assert.All(probes.Where(p => p.x > 9.5 && p.x < 13.5), p => Assert.False(p.burning, $"the Ogre at x {p.x} still burns"));
+        }
+
         [Fact]
         public void NeighbourBuffsBoostTileAndBuffUnitRaiseTheFireRate()
         {

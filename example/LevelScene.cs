@@ -207,32 +207,7 @@ namespace Example
             Kit.On(b.onClick, () => settings.SetActive(true));
 
             SettingsMenu menu = Add<SettingsMenu>(settings, ("pauseMenu", panel));
-            GameObject tabs = Ui("Tabs", settings);
-            Image("TabBackground", tabs);
-            GameObject audioPanel = Ui("AudioPanel", settings), graphicsPanel = Ui("GraphicsPanel", settings);
-            TabGroup group = Add<TabGroup>(tabs, ("TabButtons", new List<TabButtonUI>()), ("tabIdle", new Color32(200, 200, 200, 255)),
-                ("tabHover", new Color32(230, 230, 230, 255)), ("tabActive", Color.white), ("objectsToSwap", new[] { audioPanel, graphicsPanel }));
-            foreach (string tab in new[] { "AudioTab", "GraphicsTab" })
-            {
-                Image image = Image(tab, tabs);
-                TabButtonUI button = Add<TabButtonUI>(image.gameObject, ("tabGroup", group), ("BackgroundImage", image), ("OnTabSelected", new UnityEvent()), ("OnTabDeselected", new UnityEvent()));
-                if (tab == "GraphicsTab") Kit.On(button.OnTabSelected, menu.InitializeResolutions);
-            }
-            Slider[] sliders = new[] { ("MasterSlider", "MasterVol"), ("MusicSlider", "MusicVol"), ("SFXSlider", "SFXVol") }.Select(s =>
-            {
-                Slider slider = Slider(s.Item1, audioPanel);
-                VolumeSlider volume = Add<VolumeSlider>(slider.gameObject, ("slider", slider), ("volumeType", s.Item2));
-                Kit.On(slider.onValueChanged, v => volume.ChangeVolume());
-                return slider;
-            }).ToArray();
-            TMP_Dropdown quality = Dropdown("QualityDropdown", graphicsPanel, "Low", "Medium", "High");
-            Kit.On(quality.onValueChanged, menu.SetQuality);
-            TMP_Dropdown resolution = Dropdown("ResolutionDropdown", graphicsPanel);
-            Kit.On(resolution.onValueChanged, menu.SetResolution);
-            Toggle fullscreen = Toggle("FullscreenToggle", graphicsPanel);
-            Kit.On(fullscreen.onValueChanged, menu.SetFullscreen);
-            Set(menu, ("tabGroup", group), ("masterSlider", sliders[0]), ("musicSlider", sliders[1]), ("sfxSlider", sliders[2]),
-                ("qualityDropdown", quality), ("resolutionDropdown", resolution), ("fullscreenToggle", fullscreen));
+            Scenes.SettingsControls(settings, menu);
             Button("SettingsSaveButton", settings, menu.SaveAudio, "Save");
             Button("SettingsBackButton", settings, menu.Back, "Back");
             Button("ResetDataButton", settings, menu.ResetData, "Reset data");

@@ -83,6 +83,39 @@ namespace Example
             return AchievementManager.instance != null ? AchievementManager.instance.transform.Find("AchievementCanvas/AchievementWindow").gameObject : window;
         }
 
+        public static void SettingsControls(GameObject settings, SettingsMenu settingsMenu)
+        {
+            GameObject tabs = Ui("Tabs", settings);
+            Image("TabBackground", tabs);
+            GameObject audioPanel = Ui("AudioPanel", settings), graphicsPanel = Ui("GraphicsPanel", settings);
+            TabGroup tabGroup = Add<TabGroup>(tabs, ("TabButtons", new List<TabButtonUI>()), ("tabIdle", new Color32(200, 200, 200, 255)),
+                ("tabHover", new Color32(230, 230, 230, 255)), ("tabActive", Color.white), ("objectsToSwap", new[] { audioPanel, graphicsPanel }));
+            foreach (string tab in new[] { "AudioTab", "GraphicsTab" })
+            {
+                Image image = Image(tab, tabs);
+                Text("Label", image.gameObject, tab == "AudioTab" ? "Audio" : "Graphics");
+                TabButtonUI button = Add<TabButtonUI>(image.gameObject, ("tabGroup", tabGroup), ("BackgroundImage", image),
+                    ("OnTabSelected", new UnityEvent()), ("OnTabDeselected", new UnityEvent()));
+                if (tab == "GraphicsTab") On(button.OnTabSelected, settingsMenu.InitializeResolutions);
+            }
+            Slider[] sliders = new[] { ("MasterSlider", "MasterVol", "Master"), ("MusicSlider", "MusicVol", "Music"), ("SFXSlider", "SFXVol", "Effects") }.Select(s =>
+            {
+                Slider slider = Slider(s.Item1, audioPanel);
+                Text("Label", slider.gameObject, s.Item3);
+                VolumeSlider volume = Add<VolumeSlider>(slider.gameObject, ("slider", slider), ("volumeType", s.Item2));
+                On(slider.onValueChanged, v => volume.ChangeVolume());
+                return slider;
+            }).ToArray();
+            TMP_Dropdown quality = Dropdown("QualityDropdown", graphicsPanel, "Low", "Medium", "High");
+            On(quality.onValueChanged, settingsMenu.SetQuality);
+            TMP_Dropdown resolution = Dropdown("ResolutionDropdown", graphicsPanel);
+            On(resolution.onValueChanged, settingsMenu.SetResolution);
+            Toggle fullscreen = Toggle("FullscreenToggle", graphicsPanel);
+            On(fullscreen.onValueChanged, settingsMenu.SetFullscreen);
+            Set(settingsMenu, ("tabGroup", tabGroup), ("masterSlider", sliders[0]), ("musicSlider", sliders[1]), ("sfxSlider", sliders[2]),
+                ("qualityDropdown", quality), ("resolutionDropdown", resolution), ("fullscreenToggle", fullscreen));
+        }
+
         private static void Splashscreen()
         {
             Managers();
@@ -128,35 +161,7 @@ namespace Example
             Button("CreditsBackButton", credits, () => handler.ToggleCredits(false), "Back");
 
             SettingsMenu settingsMenu = Add<SettingsMenu>(settings);
-            GameObject tabs = Ui("Tabs", settings);
-            Image("TabBackground", tabs);
-            GameObject audioPanel = Ui("AudioPanel", settings), graphicsPanel = Ui("GraphicsPanel", settings);
-            TabGroup tabGroup = Add<TabGroup>(tabs, ("TabButtons", new List<TabButtonUI>()), ("tabIdle", new Color32(200, 200, 200, 255)),
-                ("tabHover", new Color32(230, 230, 230, 255)), ("tabActive", Color.white), ("objectsToSwap", new[] { audioPanel, graphicsPanel }));
-            foreach (string tab in new[] { "AudioTab", "GraphicsTab" })
-            {
-                Image image = Image(tab, tabs);
-                Text("Label", image.gameObject, tab == "AudioTab" ? "Audio" : "Graphics");
-                TabButtonUI button = Add<TabButtonUI>(image.gameObject, ("tabGroup", tabGroup), ("BackgroundImage", image),
-                    ("OnTabSelected", new UnityEvent()), ("OnTabDeselected", new UnityEvent()));
-                if (tab == "GraphicsTab") On(button.OnTabSelected, settingsMenu.InitializeResolutions);
-            }
-            Slider[] sliders = new[] { ("MasterSlider", "MasterVol", "Master"), ("MusicSlider", "MusicVol", "Music"), ("SFXSlider", "SFXVol", "Effects") }.Select(s =>
-            {
-                Slider slider = Slider(s.Item1, audioPanel);
-                Text("Label", slider.gameObject, s.Item3);
-                VolumeSlider volume = Add<VolumeSlider>(slider.gameObject, ("slider", slider), ("volumeType", s.Item2));
-                On(slider.onValueChanged, v => volume.ChangeVolume());
-                return slider;
-            }).ToArray();
-            TMP_Dropdown quality = Dropdown("QualityDropdown", graphicsPanel, "Low", "Medium", "High");
-            On(quality.onValueChanged, settingsMenu.SetQuality);
-            TMP_Dropdown resolution = Dropdown("ResolutionDropdown", graphicsPanel);
-            On(resolution.onValueChanged, settingsMenu.SetResolution);
-            Toggle fullscreen = Toggle("FullscreenToggle", graphicsPanel);
-            On(fullscreen.onValueChanged, settingsMenu.SetFullscreen);
-            Set(settingsMenu, ("tabGroup", tabGroup), ("masterSlider", sliders[0]), ("musicSlider", sliders[1]), ("sfxSlider", sliders[2]),
-                ("qualityDropdown", quality), ("resolutionDropdown", resolution), ("fullscreenToggle", fullscreen));
+            SettingsControls(settings, settingsMenu);
             Button("SaveButton", settings, settingsMenu.SaveAudio, "Save");
             Button("BackButton", settings, settingsMenu.Back, "Back");
             Button("ResetDataButton", settings, settingsMenu.ResetData, "Reset data");

@@ -194,7 +194,7 @@ namespace Example
         private static void PauseUI(GameObject canvas)
         {
             GameObject root = Ui("PauseMenu", canvas);
-            SceneLoader loader = Add<SceneLoader>(root);
+            Add<SceneLoader>(root);
             GameObject panel = Off(Ui("PausePanel", root));
             GameObject settings = Off(Ui("PauseSettings", root));
             PauseMenu pause = Add<PauseMenu>(root, ("pausePanel", panel), ("settingsMenu", settings));

@@ -147,7 +147,7 @@ namespace Example
             EventSystem();
             GameObject canvas = Canvas("MainMenuCanvas");
             GameObject menu = Ui("MainMenu", canvas);
-            SceneLoader loader = Add<SceneLoader>(menu);
+            Add<SceneLoader>(menu);
             GameObject settings = Off(Ui("Settings", menu));
             GameObject credits = Off(Ui("Credits", menu));
             MainMenuButtonHandler handler = Add<MainMenuButtonHandler>(menu, ("settingsUI", settings), ("creditsUI", credits));

@@ -73,7 +73,7 @@ namespace Example
             hud.transform.localPosition = new Vector3(0f, 480f, 0f);
             TextMeshProUGUI waveText = Text("WaveText", hud, "0/3");
             Tween(waveText.gameObject, new[] { UIAnimationTypes.Scale, UIAnimationTypes.ScaleX, UIAnimationTypes.ScaleY }, 0.2f,
-                ("startOffsetScale", true), ("startScale", new Vector3(1.5f, 1.5f, 1f)), ("endScale", Vector3.one));
+                ("allAnimationsAtOnce", true), ("startOffsetScale", true), ("startScale", new Vector3(1.5f, 1.5f, 1f)), ("endScale", Vector3.one));
             Add<ResourceHUD>(hud, ("lifeText", Text("LifeText", hud, "20")), ("currencyText", Text("CurrencyText", hud, "0")), ("WaveText", waveText));
             Tween(hud, new[] { UIAnimationTypes.Move }, 0.5f, ("startPos", new Vector3(0f, 480f, 0f)), ("endPos", new Vector3(0f, 700f, 0f)));
 
@@ -194,14 +194,14 @@ namespace Example
         private static void PauseUI(GameObject canvas)
         {
             GameObject root = Ui("PauseMenu", canvas);
-            Add<SceneLoader>(root);
+            SceneLoader loader = Add<SceneLoader>(root);
             GameObject panel = Off(Ui("PausePanel", root));
             GameObject settings = Off(Ui("PauseSettings", root));
             PauseMenu pause = Add<PauseMenu>(root, ("pausePanel", panel), ("settingsMenu", settings));
             Text("PausedText", panel, "Paused");
             Button("ResumeButton", panel, pause.Resume, "Resume");
-            Button("RestartButton", panel, pause.Restart, "Restart");
-            Button("PauseMainMenuButton", panel, pause.MainMenu, "Main menu");
+            Button("RestartButton", panel, loader.Reload, "Restart");
+            Button("PauseMainMenuButton", panel, () => loader.LoadSceneByName("MainMenu"), "Main menu");
             Button b = Button("SettingsButton", panel, null, "Settings");
             Kit.On(b.onClick, () => panel.SetActive(false));
             Kit.On(b.onClick, () => settings.SetActive(true));

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Escape pauses and resumes a running level; the buttons of its panel restart the level or go
-/// back to the main menu through the SceneLoader beside it.
+/// Escape pauses and resumes a running level; the settings menu reaches the SceneLoader beside it.
 /// </summary>
 public class PauseMenu : MonoBehaviour
 {
@@ -54,15 +53,5 @@ public class PauseMenu : MonoBehaviour
         Time.timeScale = previousTimeScale;
         PlayerInteractionController.InputEnabled = previousInputEnabled;
         pausePanel.SetActive(false);
-    }
-
-    public void Restart()
-    {
-        SceneLoader.Reload();
-    }
-
-    public void MainMenu()
-    {
-        SceneLoader.LoadSceneByName("MainMenu");
     }
 }

@@ -124,12 +124,13 @@ namespace Tests
         public void TheStartFadeClearsAndTheUiTweensPlayEvenWhileTheEndedGameIsPaused()
         {
             using var game = new GameRun();
-            string output = game.Run(Level1("call StartFade CanvasGroup.get_alpha", "wait 0.9", "call StartFade CanvasGroup.get_alpha", "call WaveIndicator CanvasGroup.get_alpha",
+            string output = game.Run(Level1("call WaveText Transform.get_localScale", "call StartFade CanvasGroup.get_alpha", "wait 0.9", "call StartFade CanvasGroup.get_alpha", "call WaveIndicator CanvasGroup.get_alpha",
                 "wait 1", "call StartFade GameObject.get_activeSelf", "wait 1", "call WaveIndicator CanvasGroup.get_alpha", "call WaveIndicator Transform.get_localScale",
-                "call ResourceHUD Transform.get_localPosition", Fast, "wait 27", "show", "call ResourceHUD Transform.get_localPosition", "call Shop Transform.get_localPosition"));
-            Assert.Contains("=> 1.00\n=> 0.50\n=> 0.00\n=> False\n=> 1.00\n=> (1.00, 1.00, 1.00)\n=> (0.00, 480.00, 0.00)\n", output.Replace("\r", ""));
+                "call ResourceHUD Transform.get_localPosition", Fast, "wait 27", "show", "call WaveText Transform.get_localScale", "call ResourceHUD Transform.get_localPosition", "call Shop Transform.get_localPosition"));
+            // The wave number's pulse eases out: half its time in, it is more than three quarters of the way to 1.
+            Assert.Contains("=> (1.11, 1.11, 1.00)\n=> 1.00\n=> 0.50\n=> 0.00\n=> False\n=> 1.00\n=> (1.00, 1.00, 1.00)\n=> (0.00, 480.00, 0.00)\n", output.Replace("\r", ""));
             Assert.Equal("Game over", Text(GameRun.Shows(output)[0], "GameOverText"));
-            Assert.EndsWith("=> (0.00, 700.00, 0.00)\n=> (1200.00, 0.00, 0.00)\n", output.Replace("\r", ""));
+            Assert.EndsWith("=> (1.00, 1.00, 1.00)\n=> (0.00, 700.00, 0.00)\n=> (1200.00, 0.00, 0.00)\n", output.Replace("\r", ""));
         }
 
         [Fact]

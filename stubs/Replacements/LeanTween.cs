@@ -13,12 +13,13 @@ public class LTDescr
     internal Vector3 from, to;
     internal float time, passed, delay;
     internal bool started, pingPong, ignoreTimeScale;
+    private LeanTweenType easeType = LeanTweenType.linear;
     private AnimationCurve curve;
     private Action onComplete;
 
     public LTDescr setDelay(float delay) { this.delay = delay; return this; }
-    public LTDescr setEase(LeanTweenType easeType) { if (easeType != LeanTweenType.animationCurve) curve = null; return this; }
-    public LTDescr setEase(AnimationCurve easeCurve) { curve = easeCurve; return this; }
+    public LTDescr setEase(LeanTweenType easeType) { this.easeType = easeType; return this; }
+    public LTDescr setEase(AnimationCurve easeCurve) { curve = easeCurve; easeType = LeanTweenType.animationCurve; return this; }
     public LTDescr setLoopPingPong() { pingPong = true; return this; }
     public LTDescr setIgnoreTimeScale(bool useUnScaledTime) { ignoreTimeScale = useUnScaledTime; return this; }
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
@@ -41,10 +42,18 @@ public class LTDescr
             return true;
         }
         float ratio = time > 0f ? passed / time : 1f;
-        if (curve != null) ratio = curve.Evaluate(ratio);
-        set(from + (to - from) * ratio);
+        set(from + (to - from) * Ease(ratio));
         return false;
     }
+
+    private float Ease(float r) => easeType switch
+    {
+        LeanTweenType.easeOutQuad => r * (2f - r),
+        LeanTweenType.easeInQuad => r * r,
+        LeanTweenType.easeInOutQuad => r < 0.5f ? 2f * r * r : 1f - 2f * (1f - r) * (1f - r),
+        LeanTweenType.animationCurve when curve != null => curve.Evaluate(r),
+        _ => r
+    };
 
     internal void Complete() => onComplete?.Invoke();
 }

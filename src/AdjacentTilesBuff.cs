@@ -43,6 +43,7 @@ public class AdjacentTilesBuff : MonoBehaviour//component in every Tower Prefab,
         }
 
         stat = StatToBuff.None;
+        totalBuffAmount = 0;//a pooled tower placed again starts without the buffs of its last placement
     }
 
     void OnDisable()//removes buff from placeable tiles
@@ -64,6 +65,12 @@ public class AdjacentTilesBuff : MonoBehaviour//component in every Tower Prefab,
 
         foreach (Collider col in tiles)//goes through tile list
         {
+            if (col.GetComponentInChildren<PlaceableTile>().Defense == null)//tower on the tile was removed, so a tower placed there later gets the buff again
+            {
+                buffedTiles.Remove(col);
+                continue;
+            }
+
             // Buffed tiles track the amount already given, so an upgrade adds only the difference:
             // 0.2 - 0.1 = 0.1.
             if(buffedTiles.ContainsKey(col) && totalBuffAmount>buffedTiles[col])//buff was raised by an upgrade, apply only the difference

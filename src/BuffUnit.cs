@@ -78,6 +78,7 @@ public class BuffUnit : Unit
             return;
 
         enabledBuff = false;
+        stat = AdjacentTilesBuff.StatToBuff.None;
 
         foreach (Collider t in tiles)
         {
@@ -116,6 +117,13 @@ public class BuffUnit : Unit
 
        foreach (Collider t in tiles)
         {
+            // A sold tower's entry is dropped, so a tower built later on that tile gets the buff.
+            if (t.GetComponentInChildren<PlaceableTile>().Defense == null)
+            {
+                buffedTiles.Remove(t);
+                continue;
+            }
+
             // For a tile already buffed, applies only the increase, so a flat amount is never
             // added twice.
             if (buffedTiles.ContainsKey(t) && totalBuffAmount > buffedTiles[t])

@@ -7,10 +7,6 @@ using UnityEngine;
 /// </summary>
 public class Close : TargetType
 {
-    /// <summary>
-    /// The choice is kept between calls, so a stale enemy can still be returned if the new set has
-    /// no living enemy.
-    /// </summary>
     private EnemyHitbox nearestEnemy;
     // search will search for an enemy
     //it will either return the value of the found enemy
@@ -26,6 +22,7 @@ public class Close : TargetType
             return null;
         }
 
+        nearestEnemy = null;
         float distanceToEnemy = Mathf.Infinity;
 
         foreach (EnemyHitbox hitbox in _enemies)

@@ -10,6 +10,7 @@ public class EyeBlinkHandler : MonoBehaviour
     private EyesBlinker[] eyesBlinkers;
     private int eyesBlinkingIndex = -1;
     private bool ableToBlinkNextEyes = true, ableToBlinkEyes;
+    private Coroutine blinkEyesAfterDelay;
 
     void Update()
     {
@@ -61,11 +62,13 @@ public class EyeBlinkHandler : MonoBehaviour
     {
         if (state == 1)
         {  
-            StartCoroutine(BlinkEyesAfterDelay());
+            blinkEyesAfterDelay = StartCoroutine(BlinkEyesAfterDelay());
         }
 
         if(state != 1)
         {
+            // A pending enable is stopped, so it cannot undo this disable.
+            if (blinkEyesAfterDelay != null) StopCoroutine(blinkEyesAfterDelay);
             ableToBlinkEyes = false;
             for (int i = 0; i < eyesBlinkers.Length; i++)
             {

@@ -23,6 +23,7 @@ public class First : TargetType
         }
 
         //all the distances will be higher then 0
+        firstEnemy = null;
         float distanceTraveled = Mathf.Infinity;
 
         foreach (EnemyHitbox hitbox in _enemies)

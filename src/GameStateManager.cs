@@ -151,10 +151,9 @@ public class GameStateManager : MonoBehaviour
         float time = 0f;
         while(time <= duration)
         {
-            // This adds the fixed timestep each frame, not the real frame time, so the real
-            // duration depends on frame rate; the last value can pass 1 slightly before the loop
-            // exits.
-            time += Time.fixedUnscaledDeltaTime;
+            // This adds the real frame time, unscaled because the game is paused here; the last
+            // value can pass 1 slightly before the loop exits.
+            time += Time.unscaledDeltaTime;
             int value = (int)Mathf.Lerp(start, end, (time/duration));
             totalScoreText.text = "Total Score: " + value;
             yield return null;

@@ -359,9 +359,9 @@ public class GridSystem : MonoBehaviour
 
                 if (rndChance <= FloraRndGenChance)
                 {
-                    // Integer Random.Range excludes the max, so with 1 and 6 each tile gets 1 to 5
-                    // plants. Equal min and max give exactly min.
-                    parent.AddFloraChildren(Random.Range(FloraMinAmountPerTile, FloraMaxAmountPerTile),
+                    // Integer Random.Range excludes its max, so with 1 and 6 each tile gets 1 to 6
+                    // plants.
+                    parent.AddFloraChildren(Random.Range(FloraMinAmountPerTile, FloraMaxAmountPerTile + 1),
                                             FloraMaxRndRotation);
                 }
             }

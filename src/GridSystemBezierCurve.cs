@@ -456,8 +456,9 @@ public class GridSystemBezierCurve
     {
         List<Vector3> allCoords = new List<Vector3>();
 
-        // Ensure that the curves is set before calling this method.
-        GetBezierCurvePointCoords();
+        // With no curves set there are no points.
+        if (GetBezierCurvePointCoords() == null)
+            return allCoords;
         
         // currentCurves is read only after the call above has refreshed it. Points shared by
         // several curves stay duplicated here.

@@ -176,6 +176,9 @@ public class GridSystemHelper
             tileSetup.TileTypes = tileTypes;
 
             var settings = GetTileTypeSettings(gridSystemDB.Tiles[i], tileSetup);
+            // A tile that no settings entry matches keeps its current type.
+            if (settings == null)
+                continue;
             tileSetup.SetTileType(settings.Name);
             tileSetup.UpdateTile();
 

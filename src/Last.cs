@@ -21,6 +21,7 @@ public class Last : TargetType
         }
 
         //all the distances will be higher then 0
+        lastEnemy = null;
         float distanceTraveled = 0f;
 
         foreach (EnemyHitbox hitbox in _enemies)

@@ -20,6 +20,13 @@ public class Leaderboard : MonoBehaviour
 
     private void OnEnable()
     {
+        // The rows are emptied first, so no row keeps an entry of a board shown before.
+        for (int i = 0; i < names.Count; i++)
+        {
+            names[i].text = "";
+            scores[i].text = "";
+        }
+
         if (LevelManager.Instance.CurrentSidelevel == 0)
         {
             key = leaderboardKeys.ToList().Find(item => item.levelNumber == LevelManager.Instance.CurrentLevel)?.leaderboardKey;
@@ -33,7 +40,7 @@ public class Leaderboard : MonoBehaviour
         }
 
 
-        // With no matching key, the texts keep their previous values.
+        // With no matching key, the rows stay empty.
         if (key != null)
         {
             GetLeaderboard();
@@ -49,8 +56,8 @@ public class Leaderboard : MonoBehaviour
     {
         Dan.Main.LeaderboardCreator.GetLeaderboard(key, msg =>
         {
-            // Fills only as many rows as both lists allow; rows beyond the result keep their old
-            // text.
+            // Fills only as many rows as both lists allow; rows beyond the result keep their text,
+            // emptied in OnEnable.
             int mincount = msg.Length < names.Count ? msg.Length : names.Count;
             for (int i = 0; i < mincount; i++)
             {

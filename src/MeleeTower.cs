@@ -75,7 +75,7 @@ public class MeleeTower : Tower
         // point in the chosen list.
         if (possibleSpawnpoints.Length == 0)
         {
-            gameObject.transform.position = Target.position;
+            gameObject.transform.position = currentTarget.position;
         }
         else if (TowerStats.AmmoStats.AmmoInfo.GroundedEffects)
         {

@@ -48,13 +48,14 @@ public class PlayerInteractionController : MonoBehaviour
         }
 
         // None does nothing, Placing only looks for tiles, and Selecting looks for towers and
-        // units in the same frame.
+        // units in the same frame while input is on.
         switch (State)
         {
             case InteractionState.None: break;
             case InteractionState.Placing: DetectTile();
                 break;
             case InteractionState.Selecting:
+                if (InputEnabled == false) break;
                 DetectTower();
                 DetectUnit();
                 break;

@@ -143,7 +143,7 @@ public class SeekingAmmo : Ammo
             {
                 // The effect is placed at the target's x and z and 0.2 above the ground that was
                 // hit, so it sits on the floor.
-                impactEffect.transform.position = new Vector3(target.transform.position.x, hitInfo.transform.position.y + 0.2f, target.transform.position.z);
+                impactEffect.transform.position = new Vector3(target.transform.position.x, hitInfo.point.y + 0.2f, target.transform.position.z);
             }
             else
             {

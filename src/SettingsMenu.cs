@@ -38,7 +38,7 @@ public class SettingsMenu : MonoBehaviour
             PlayerPrefs.SetFloat("SFXVol", 0.8f);
         }
         // Set game settings
-        if (PlayerPrefs.GetInt("QualityIndex") != 0)
+        if (PlayerPrefs.HasKey("QualityIndex"))
         {
             QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("QualityIndex"));
             qualityDropdown.value = PlayerPrefs.GetInt("QualityIndex");

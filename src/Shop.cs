@@ -52,13 +52,14 @@ public class Shop : MonoBehaviour
     private void Update()
     {
         // GetKey is true on every frame the key is held, so resetting repeats until it is
-        // released.
+        // released. The selection and build mode are cancelled with it.
         if (Input.GetKey(KeyCode.Escape))
         {
             foreach (ShopItem shopItem in shopItems)
             {
                 shopItem.ResetShopItem();
             }
+            SetSelectedDefense(null);
             selectedDefenseText.text = noDefenseSelectedText;
         }
     }
@@ -108,8 +109,8 @@ public class Shop : MonoBehaviour
             return;
         }
         
-        // A null selection clears build mode with an empty key, but selectedDefense keeps its old
-        // value.
+        // A null selection clears the selection and build mode with an empty key.
+        this.selectedDefense = null;
         BuildManager.Instance.ChangeState("");
     }
 

@@ -45,6 +45,7 @@ public class Strong : TargetType
         }
 
         //all the distances will be higher then 0
+        firstEnemy = null;
         float remainingDistance = Mathf.Infinity;
         foreach (EnemyHitbox hitbox in hitboxesWithHighestDangerLevel)
         {

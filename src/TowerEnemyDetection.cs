@@ -60,6 +60,7 @@ public class TowerEnemyDetection : MonoBehaviour
 
             if (!enemyStates[enemyToRemove])//if the state of the enemy still says false, then the enemy was pulled down and will be removed
             {
+                enemyToRemove.Enemy.EnemyDied -= RemoveDeadEnemy;
                 enemyStates.Remove(enemyToRemove);
                 enemies.Remove(enemyToRemove);
 

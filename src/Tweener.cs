@@ -59,11 +59,12 @@ public class Tweener : MonoBehaviour
 
     public void OnEnable()
     {
+        currentAni = 0;
+        delayOnce = true;
         if(showOnEnable == true)
         {
             Show();
         }
-        currentAni = 0;
     }
     
     public void Show()
@@ -152,8 +153,8 @@ public class Tweener : MonoBehaviour
                     break;
             }
 
-            // With delayOnlyAtStart, the delay is applied only while delayOnce is set, and it is
-            // cleared after use.
+            // With delayOnlyAtStart, the delay is applied only while delayOnce is set, which
+            // OnEnable does, and it is cleared after use.
             if (delayOnlyAtStart && delayOnce)
             {
                 delayOnce = false;
@@ -200,11 +201,10 @@ public class Tweener : MonoBehaviour
 
     public void Fade()
     {
-        // The CanvasGroup is added to this GameObject but read from objectToAnimate. The fade
-        // finds it only when both are the same object.
-        if(gameObject.GetComponent<CanvasGroup>() == null)
+        // The CanvasGroup is added to objectToAnimate, where the fade reads it.
+        if(objectToAnimate.gameObject.GetComponent<CanvasGroup>() == null)
         {
-            gameObject.AddComponent<CanvasGroup>();
+            objectToAnimate.gameObject.AddComponent<CanvasGroup>();
         }
 
         if (startOffsetFade == true)

@@ -27,8 +27,9 @@ public class UnitDrag : MonoBehaviour
         //when pressing the left mouse key -> start position of the drag
         if(Input.GetKeyDown(KeyCode.Mouse0))
         {
-            // A press over UI leaves startPos at zero, which makes the hold branch skip dragging.
-            if (EventSystem.current.IsPointerOverGameObject()) return;
+            // A press over UI or while input is off leaves startPos at zero, which makes the hold
+            // branch skip dragging.
+            if (EventSystem.current.IsPointerOverGameObject() || !PlayerInteractionController.InputEnabled) return;
 
             startPos = Input.mousePosition;
             selectionBox = new Rect();
@@ -48,6 +49,8 @@ public class UnitDrag : MonoBehaviour
         //when releasing the left  mouse key -> end drag and select units
         if(Input.GetKeyUp(KeyCode.Mouse0))
         {
+            // A press that started no drag selects nothing on release.
+            if (startPos == Vector2.zero) return;
             // Resetting both corners hides the box before the selection is applied.
             startPos = Vector2.zero;
             endPos = Vector2.zero;

@@ -44,6 +44,7 @@ public class Weak : TargetType
         }
 
         //all the distances will be higher then 0
+        firstEnemy = null;
         float remainingDistance = Mathf.Infinity;
         foreach (EnemyHitbox hitbox in hitboxesWithLowestDangerLevel)
         {

@@ -76,7 +76,8 @@ namespace Tests
             var shows = GameRun.Shows(game.Run(Level1(Towers, Fast, "wait 24", "show", "wait 6", "show", "wait 5", "show",
                 "click LeaderboardButton", "frames 1", "show", "type LeaderboardNameInput Alice", "click SubmitScoreButton", "frames 1", "show",
                 "click CloseLeaderboardButton", "click ContinueButton", "wait 1", "click MainMenuButton", "wait 1", "click AchievementsButton", "frames 2", "show",
-                "click AchievementCloseButton", "frames 2", "click CampaignButton", "wait 2", Select(710, 540), "click LeaderboardButton", "frames 1", "show")));
+                "click AchievementCloseButton", "frames 2", "click CampaignButton", "wait 2", Select(710, 540), "click LeaderboardButton", "frames 1", "show",
+                "click CloseLeaderboardButton", "click NextButton", "wait 0.2", "click LeaderboardButton", "frames 1", "show")));
             Assert.Equal("Level completed!", Text(shows[0], "CompletedText"));
             Assert.Equal("New level unlocked!", Text(shows[0], "NewLevelText"));
             Assert.Equal("Health remaining: 20", Text(shows[0], "HealthText"));
@@ -95,6 +96,9 @@ namespace Tests
             Assert.StartsWith("scene: Campaign", shows[6]);
             Assert.Equal("Alice", Text(shows[6], "LeaderboardPanel/Name1"));
             Assert.Equal("2060", Text(shows[6], "LeaderboardPanel/Score1"));
+            // Level 2's board has no entries, so no row keeps Level 1's.
+            Assert.Equal("", Text(shows[7], "LeaderboardPanel/Name1"));
+            Assert.Equal("", Text(shows[7], "LeaderboardPanel/Score1"));
         }
 
         [Fact]

@@ -76,9 +76,11 @@ namespace Tests
 
             output = game.Run(ToMenu, "click SettingsButton", "frames 1", "call MasterSlider Slider.get_value",
                 "call MusicSlider Slider.get_value", "call SFXSlider Slider.get_value", "call FullscreenToggle Toggle.get_isOn",
-                "click GraphicsTab", "show");
+                "click GraphicsTab", "show", "choose QualityDropdown 0");
             Assert.Equal(new[] { "0.00", "0.50", "0.80", "False" }, Results(output));
             Assert.Contains("QualityDropdown/Label: High", GameRun.Shows(output)[0]);
+            // Index 0 is a choice like any other, not an unset value.
+            Assert.Contains("QualityDropdown/Label: Low", GameRun.Shows(game.Run(ToMenu, "click SettingsButton", "frames 1", "click GraphicsTab", "show"))[0]);
         }
 
         [Fact]
@@ -115,7 +117,7 @@ namespace Tests
             Assert.DoesNotContain("NextButton", shows[1]);
             Assert.Contains("button CampaignCanvas/LevelPreviewPanel/ClosePreviewButton", shows[2]);
             Assert.DoesNotContain("PlayButton", shows[2]);
-            Assert.Contains("LeaderboardPanel/Score1: 0", shows[3]);
+            Assert.Contains("LeaderboardPanel/Score1: \n", shows[3].Replace("\r", ""));
             Assert.DoesNotContain("PlayButton", shows[3]);
             Assert.Contains("object Level2Building", shows[4]);
             Assert.Contains("object Level1-1Building", shows[4]);

@@ -68,6 +68,10 @@ namespace Tests
                 Assert.Contains(Shop + item + " (off)", shows[3]);
             Assert.Contains(Coins + "50", shows[4]);
             Assert.DoesNotContain("MeleeTower(Clone)", shows[4]);
+            // Escape cancels the selection, so a later click on a tile places and charges nothing.
+            string escaped = GameRun.Shows(Run("click ShootingTowerItem", "press Escape", "frames 2", "press Escape", "frames 2", "mouse 921 630", "frames 2", "press Mouse0", "frames 2", "show"))[0];
+            Assert.Contains(Coins + "500", escaped);
+            Assert.DoesNotContain(Archer + " [Tower]", escaped);
         }
 
         [Fact]
@@ -198,14 +202,21 @@ namespace Tests
         [Fact]
         public void NeighbourBuffsBoostTileAndBuffUnitRaiseTheFireRate()
         {
-            string[] adjacent = Results(Run(Place("ShootingTowerItem", 765, 630).Concat(Place("PulsingTowerItem", 843, 630)).Append("call PulsingTower(Clone) TowerStats.get_FireRate")
-                .Concat(Select(765, 630)).Concat(new[] { "click UpgradeButton3", "click UpgradeButton3", "frames 2", "call PulsingTower(Clone) TowerStats.get_FireRate",
-                "click SellButton", "frames 2", "call PulsingTower(Clone) TowerStats.get_FireRate" }).ToArray()));
-            Assert.Equal(new[] { "0.50", "0.80", "0.50" }, adjacent);
-            string[] boost = Results(Run(Place("PulsingTowerItem", 999, 630).Concat(new[] { "frames 2", "call PulsingTower(Clone) TowerStats.get_FireRate" }).Concat(Select(999, 742))
-                .Concat(new[] { "mouse 999 1000", "frames 2", "press Mouse1", "frames 30", "call PulsingTower(Clone) TowerStats.get_FireRate",
-                "wait 4", "mouse 999 742", "frames 2", "press Mouse1", "wait 4", "call PulsingTower(Clone) TowerStats.get_FireRate" }).ToArray()));
-            Assert.Equal(new[] { "1.50", "0.75", "1.50" }, boost);
+            // A Pulsing tower rebuilt beside War Drums is buffed again, and a sold Archer built again and given War Drums buffs by 0.3, not 0.6.
+            string[] warDrums = { "click UpgradeButton3", "click UpgradeButton3", "frames 2", "call PulsingTower(Clone) TowerStats.get_FireRate" };
+            string[] adjacent = Results(Run(new[] { "call PlayerManager PlayerManager.set_CurrencyAmount 2000" }.Concat(Place("ShootingTowerItem", 765, 630)).Concat(Place("PulsingTowerItem", 843, 630))
+                .Append("call PulsingTower(Clone) TowerStats.get_FireRate").Concat(Select(765, 630)).Concat(warDrums)
+                .Concat(Select(843, 630)).Append("click SellButton").Concat(Place("PulsingTowerItem", 843, 630)).Concat(new[] { "frames 2", "call PulsingTower(Clone) TowerStats.get_FireRate" })
+                .Concat(Select(765, 630)).Concat(new[] { "click SellButton", "frames 2", "call PulsingTower(Clone) TowerStats.get_FireRate" })
+                .Concat(Place("ShootingTowerItem", 765, 630)).Concat(Select(765, 630)).Concat(warDrums).ToArray()));
+            Assert.Equal(new[] { "0.50", "0.80", "0.80", "0.50", "0.80" }, adjacent);
+            // The Bard buffs a Pulsing tower rebuilt on the boost tile and takes only that buff away when he leaves; an Archer built on N5 as he leaves gets nothing.
+            string[] boost = Results(Run(Place("PulsingTowerItem", 999, 630).Concat(new[] { "frames 2", "call PulsingTower(Clone) TowerStats.get_FireRate" })
+                .Concat(Select(999, 630)).Append("click SellButton").Concat(Place("PulsingTowerItem", 999, 630)).Concat(new[] { "frames 2", "call PulsingTower(Clone) TowerStats.get_FireRate" })
+                .Concat(Select(999, 742)).Concat(new[] { "mouse 999 1000", "frames 2", "press Mouse1", "frames 2" }).Concat(Place("ShootingTowerItem", 1077, 630))
+                .Concat(new[] { "frames 30", "call PulsingTower(Clone) TowerStats.get_FireRate", "wait 4", "call ShootingTower(Clone) TowerStats.get_FireRate",
+                "mouse 999 742", "frames 2", "press Mouse1", "wait 4", "call PulsingTower(Clone) TowerStats.get_FireRate" }).ToArray()));
+            Assert.Equal(new[] { "1.50", "1.50", "0.75", "1.50", "1.50" }, boost);
         }
 
         [Fact]
@@ -216,8 +227,10 @@ namespace Tests
                 "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected", "mouse 1200 900", "frames 2", "press Mouse1", "frames 20", "show", "wait 3", "show" })
                 .Concat(Select(300, 300)).Concat(new[] { "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected",
                 "mouse 1100 850", "frames 1", "hold Mouse0", "frames 2", "mouse 1400 1000", "frames 2", "release Mouse0", "frames 2",
-                "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected" }).ToArray());
-            Assert.Equal(new[] { "True", "True", "True", "True", "False", "False", "True", "True" }, Results(output));
+                "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected", "press Escape", "frames 2" })
+                .Concat(Select(300, 300)).Concat(new[] { "press Escape", "frames 2", "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected" }).ToArray());
+            // The last click falls while the game is paused, so it keeps the selection.
+            Assert.Equal(new[] { "True", "True", "True", "True", "False", "False", "True", "True", "True", "True" }, Results(output));
             string[] shows = GameRun.Shows(output);
             Assert.Contains("MoveLoopIndicator(Clone) [Default] at (5.33, 0.10, 8.00)", shows[0]);
             Assert.DoesNotContain("MoveLoopIndicator", shows[1]);

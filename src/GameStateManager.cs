@@ -151,7 +151,7 @@ public class GameStateManager : MonoBehaviour
         float time = 0f;
         while(time <= duration)
         {
-            // This adds the real frame time, unscaled because the game is paused here; the last
+            // This adds the real frame time, unscaled because the time scale is 0 here; the last
             // value can pass 1 slightly before the loop exits.
             time += Time.unscaledDeltaTime;
             int value = (int)Mathf.Lerp(start, end, (time/duration));

@@ -359,8 +359,8 @@ public class GridSystem : MonoBehaviour
 
                 if (rndChance <= FloraRndGenChance)
                 {
-                    // Integer Random.Range excludes its max, so with 1 and 6 each tile gets 1 to 6
-                    // plants.
+                    // Integer Random.Range excludes its max, hence the + 1: with 1 and 6 each tile gets
+                    // 1 to 6 plants.
                     parent.AddFloraChildren(Random.Range(FloraMinAmountPerTile, FloraMaxAmountPerTile + 1),
                                             FloraMaxRndRotation);
                 }

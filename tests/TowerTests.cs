@@ -227,15 +227,18 @@ namespace Tests
                 "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected", "mouse 1200 900", "frames 2", "press Mouse1", "frames 20", "show", "wait 3", "show" })
                 .Concat(Select(300, 300)).Concat(new[] { "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected",
                 "mouse 1100 850", "frames 1", "hold Mouse0", "frames 2", "mouse 1400 1000", "frames 2", "release Mouse0", "frames 2",
-                "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected", "press Escape", "frames 2" })
-                .Concat(Select(300, 300)).Concat(new[] { "press Escape", "frames 2", "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected" }).ToArray());
-            // The last click falls while the game is paused, so it keeps the selection.
-            Assert.Equal(new[] { "True", "True", "True", "True", "False", "False", "True", "True", "True", "True" }, Results(output));
+                "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected" }).ToArray());
+            Assert.Equal(new[] { "True", "True", "True", "True", "False", "False", "True", "True" }, Results(output));
             string[] shows = GameRun.Shows(output);
             Assert.Contains("MoveLoopIndicator(Clone) [Default] at (5.33, 0.10, 8.00)", shows[0]);
             Assert.DoesNotContain("MoveLoopIndicator", shows[1]);
             Assert.Matches(@"Units/Knight \[Unit\] at \((5|6)\.\d+, 0\.00, 8\.00\)", shows[1]);
             Assert.Matches(@"Units/Bard \[Unit\] at \((4|5)\.\d+, 0\.00, 8\.00\)", shows[1]);
+            // The Knight is drag-selected and the Bard added with shift; a click while paused keeps both, and does not redo the old drag box.
+            string[] paused = Results(Run(new[] { "mouse 740 720", "frames 1", "hold Mouse0", "frames 2", "mouse 820 800", "frames 2", "release Mouse0", "frames 2",
+                "hold LeftShift", "mouse 999 742", "frames 2", "press Mouse0", "frames 2", "release LeftShift", "frames 1", "press Escape", "frames 2" }
+                .Concat(Select(300, 300)).Concat(new[] { "press Escape", "frames 2", "call Knight UnitSelectionHandler.get_Selected", "call Bard UnitSelectionHandler.get_Selected" }).ToArray()));
+            Assert.Equal(new[] { "True", "True" }, paused);
         }
 
         private static double Parse(string s) => double.Parse(s, CultureInfo.InvariantCulture);

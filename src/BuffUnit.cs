@@ -10,7 +10,7 @@ public class BuffUnit : Unit
     [SerializeField] private float statBuffAmount;
     [Header("visuals")]
     [SerializeField] private GameObject buffRing;
-    private float buffRingOppacity;
+    private float buffRingOpacity;
     private DecalProjector buffDecal;
 
     private List<Collider> tiles;
@@ -27,7 +27,7 @@ public class BuffUnit : Unit
         base.Awake();
 
         buffDecal = buffRing.GetComponent<DecalProjector>();
-        buffRingOppacity = buffDecal.fadeFactor;
+        buffRingOpacity = buffDecal.fadeFactor;
         buffDecal.fadeFactor = 0f;
     }
 
@@ -103,11 +103,11 @@ public class BuffUnit : Unit
         {
             // Fades in at 0.25 and out at 0.6 per second, capped at the ring's original fade
             // value.
-            buffDecal.fadeFactor = Mathf.Clamp(buffDecal.fadeFactor += Time.deltaTime * 0.25f, 0, buffRingOppacity);
+            buffDecal.fadeFactor = Mathf.Clamp(buffDecal.fadeFactor += Time.deltaTime * 0.25f, 0, buffRingOpacity);
         }
         else
         {
-            buffDecal.fadeFactor = Mathf.Clamp(buffDecal.fadeFactor -= Time.deltaTime * .6f, 0, buffRingOppacity);
+            buffDecal.fadeFactor = Mathf.Clamp(buffDecal.fadeFactor -= Time.deltaTime * .6f, 0, buffRingOpacity);
         }
 
         //Check if there are any buffs no need to go further

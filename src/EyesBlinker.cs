@@ -9,7 +9,7 @@ public class EyesBlinker : MonoBehaviour
     private readonly GameObject[] lightParents = new GameObject[4];
     private readonly Light[] lights = new Light[2];
 
-    private bool eyesClosed, openeningEyes, justBlinked;
+    private bool eyesClosed, openingEyes, justBlinked;
     private readonly float intensity = .15f, blinkSpeed = .3f;
 
     public bool JustBlinked => justBlinked;
@@ -55,7 +55,7 @@ public class EyesBlinker : MonoBehaviour
         }
 
 
-        if (openeningEyes && lights[0].intensity != intensity)
+        if (openingEyes && lights[0].intensity != intensity)
         {
             lights[0].intensity += Time.deltaTime * blinkSpeed;
             lights[1].intensity += Time.deltaTime * blinkSpeed;
@@ -80,7 +80,7 @@ public class EyesBlinker : MonoBehaviour
         yield return new WaitForSeconds(.5f);
 
 
-        openeningEyes = true;
+        openingEyes = true;
     }
 
     /// <summary>
@@ -93,7 +93,7 @@ public class EyesBlinker : MonoBehaviour
         yield return new WaitForSeconds(5);
 
         eyesClosed = false;
-        openeningEyes = false;
+        openingEyes = false;
         justBlinked = false;
     }
 

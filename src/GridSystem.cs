@@ -86,7 +86,7 @@ public class GridSystem : MonoBehaviour
     private void Start()
     {
         // What methods to call when unity starts.
-        SetupGridSystemExntension();
+        SetupGridSystemExtension();
     }
 
     private void OnDrawGizmos()
@@ -191,7 +191,7 @@ public class GridSystem : MonoBehaviour
     #endregion
     
     #region Setup & Fix
-    private void SetupGridSystemExntension()
+    private void SetupGridSystemExtension()
     {
         // Sends information to the grid helper for the grid generation if user wants grid generated.
         GridSystemHelper.SetGridInfo(gridParentTransform, gridSystemDB, OuterGridSettings, InnerGridSettings);
@@ -239,7 +239,7 @@ public class GridSystem : MonoBehaviour
     #region Generate
     public void ActivateGenerateGrid(bool roadRegenerate = false)
     {
-        SetupGridSystemExntension();
+        SetupGridSystemExtension();
         
         // Activate generation of grid.
         if (!GridSystemHelper.AbleToGenerate())
@@ -344,7 +344,7 @@ public class GridSystem : MonoBehaviour
     
     public void GenerateFlora()
     {
-        SetupGridSystemExntension();
+        SetupGridSystemExtension();
 
         for (int index = 0; index < gridParentTransform.childCount; index++)
         {

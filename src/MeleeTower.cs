@@ -69,13 +69,13 @@ public class MeleeTower : Tower
 
     void SpawnEffect()
     {
-        GameObject gameObject = ObjectPooler.Instance.GetPoolObject(TowerStats.AmmoStats.AmmoInfo.PrefabKey);
+        GameObject ammoObject = ObjectPooler.Instance.GetPoolObject(TowerStats.AmmoStats.AmmoInfo.PrefabKey);
 
         // With no spawn points the effect appears on the target. Otherwise it uses the last active
         // point in the chosen list.
         if (possibleSpawnpoints.Length == 0)
         {
-            gameObject.transform.position = currentTarget.position;
+            ammoObject.transform.position = currentTarget.position;
         }
         else if (TowerStats.AmmoStats.AmmoInfo.GroundedEffects)
         {
@@ -83,7 +83,7 @@ public class MeleeTower : Tower
             {
                 if (point.gameObject.activeInHierarchy)
                 {
-                    gameObject.transform.position = point.position;
+                    ammoObject.transform.position = point.position;
                 }
             }
         }
@@ -93,14 +93,14 @@ public class MeleeTower : Tower
             {
                 if (point.gameObject.activeInHierarchy)
                 {
-                    gameObject.transform.position = point.position;
+                    ammoObject.transform.position = point.position;
                 }
             }
         }
 
         AudioManager.Instance.PlaySound(currentTarget.gameObject, TowerStats.TowerInfo.FireSoundName);
 
-        Ammo ammo = gameObject.GetComponent<Ammo>();
+        Ammo ammo = ammoObject.GetComponent<Ammo>();
         if (ammo != null)
         {
             ammo.Init(TowerStats.AmmoStats);

@@ -34,15 +34,15 @@ public class PulsingTower : Tower
 
     void Shoot() //starts the shoot process
     {
-        GameObject gameObject = ObjectPooler.Instance.GetPoolObject(TowerStats.AmmoStats.AmmoInfo.PrefabKey);
+        GameObject ammoObject = ObjectPooler.Instance.GetPoolObject(TowerStats.AmmoStats.AmmoInfo.PrefabKey);
 
-        gameObject.transform.position = transform.position;
+        ammoObject.transform.position = transform.position;
         // The effect is scaled on x and z by Range, so it matches the tower radius.
-        gameObject.transform.localScale = new Vector3(TowerStats.Range, 1, TowerStats.Range);
+        ammoObject.transform.localScale = new Vector3(TowerStats.Range, 1, TowerStats.Range);
 
-        AudioManager.Instance.PlaySound(gameObject.gameObject, TowerStats.TowerInfo.FireSoundName);
+        AudioManager.Instance.PlaySound(ammoObject, TowerStats.TowerInfo.FireSoundName);
 
-        Ammo ammo = gameObject.GetComponent<Ammo>();
+        Ammo ammo = ammoObject.GetComponent<Ammo>();
         if (ammo != null)
         {
             ammo.Init(TowerStats.AmmoStats);

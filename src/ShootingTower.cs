@@ -53,17 +53,17 @@ public class ShootingTower : Tower
     {
         AudioManager.Instance.PlaySound(FirePoint.gameObject, TowerStats.TowerInfo.FireSoundName);
 
-        GameObject gameObject = ObjectPooler.Instance.GetPoolObject(TowerStats.AmmoStats.AmmoInfo.PrefabKey);
+        GameObject ammoObject = ObjectPooler.Instance.GetPoolObject(TowerStats.AmmoStats.AmmoInfo.PrefabKey);
 
-        gameObject.transform.position = FirePoint.position;
-        gameObject.transform.rotation = FirePoint.rotation;
+        ammoObject.transform.position = FirePoint.position;
+        ammoObject.transform.rotation = FirePoint.rotation;
 
         // Counts how many upgrades of path index 2 are taken, the maximum minus the remaining
         // ones; the count picks the ammo and effect style.
         int upgradeResult = GetComponent<TowerUpgradeHandler>().MaxPathValues[2] - GetComponent<TowerUpgradeHandler>().UpgradePaths[2].Count;//calculates which style to use
 
-        Ammo ammo = gameObject.GetComponent<Ammo>();
-        EffectStyler effectStyler = gameObject.GetComponent<EffectStyler>();
+        Ammo ammo = ammoObject.GetComponent<Ammo>();
+        EffectStyler effectStyler = ammoObject.GetComponent<EffectStyler>();
         if (ammo != null)
         {
             ammo.Init(TowerStats.AmmoStats);

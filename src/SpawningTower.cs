@@ -27,13 +27,13 @@ public class SpawningTower : Tower
 
     void Shoot()//starts the shoot process
     {
-        GameObject gameObject = ObjectPooler.Instance.GetPoolObject(TowerStats.AmmoStats.AmmoInfo.PrefabKey);
+        GameObject ammoObject = ObjectPooler.Instance.GetPoolObject(TowerStats.AmmoStats.AmmoInfo.PrefabKey);
 
-        gameObject.transform.position = Target.position;
+        ammoObject.transform.position = Target.position;
 
-        AudioManager.Instance.PlaySound(gameObject.gameObject, TowerStats.TowerInfo.FireSoundName);
+        AudioManager.Instance.PlaySound(ammoObject, TowerStats.TowerInfo.FireSoundName);
 
-        Ammo ammo = gameObject.GetComponent<Ammo>();
+        Ammo ammo = ammoObject.GetComponent<Ammo>();
         if (ammo != null)
         {
             ammo.Init(TowerStats.AmmoStats);

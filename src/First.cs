@@ -24,16 +24,16 @@ public class First : TargetType
 
         //all the distances will be higher then 0
         firstEnemy = null;
-        float distanceTraveled = Mathf.Infinity;
+        float remainingDistance = Mathf.Infinity;
 
         foreach (EnemyHitbox hitbox in _enemies)
         {
-            //get the distance traveled for enemy
-            float _distanceTraveled = hitbox.Enemy.GetComponent<EnemyMovement>().LastRemainingDistance;
+            //get the remaining distance for enemy
+            float _remainingDistance = hitbox.Enemy.GetComponent<EnemyMovement>().LastRemainingDistance;
 
-            if (_distanceTraveled < distanceTraveled && !hitbox.Enemy.IsDead)
+            if (_remainingDistance < remainingDistance && !hitbox.Enemy.IsDead)
             {
-                distanceTraveled = _distanceTraveled;
+                remainingDistance = _remainingDistance;
                 firstEnemy = hitbox;
             }
         }

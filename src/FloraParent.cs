@@ -72,16 +72,16 @@ public class FloraParent : MonoBehaviour
     {
         int random = Random.Range(0, 6);
 
-        bool oneTrue = true;
+        bool allUsed = true;
 
-        // oneTrue ends up true only if every entry is true.
+        // allUsed ends up true only if every entry is true.
         foreach (var item in trianglesUsed)
         {
-            if (oneTrue)
-                oneTrue = item;
+            if (allUsed)
+                allUsed = item;
         }
 
-        if (!oneTrue)
+        if (!allUsed)
         {
             while (trianglesUsed[random])
             {

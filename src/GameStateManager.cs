@@ -107,8 +107,8 @@ public class GameStateManager : MonoBehaviour
 
         // First counts 0 to health score over 2 seconds after 4.5 s, then health to total after 9
         // s, so the two runs do not overlap.
-        StartCoroutine(IncreaseSpeed(0f, healthScore, 2f, 4.5f));
-        StartCoroutine(IncreaseSpeed(healthScore, (currencyScore + healthScore), 2f, 9f));
+        StartCoroutine(CountUpScore(0f, healthScore, 2f, 4.5f));
+        StartCoroutine(CountUpScore(healthScore, (currencyScore + healthScore), 2f, 9f));
 
         //Achievements
         if(PlayerManager.Instance.LifeAmount <= 3)
@@ -144,7 +144,7 @@ public class GameStateManager : MonoBehaviour
         Time.timeScale = 0f;
     }
 
-    private IEnumerator IncreaseSpeed(float start, float end, float duration, float waitTime)
+    private IEnumerator CountUpScore(float start, float end, float duration, float waitTime)
     {
         yield return new WaitForSecondsRealtime(waitTime);
 

@@ -311,15 +311,15 @@ public class GridSystem : MonoBehaviour
         }
 
         // Names the gameObject for easy realisation in hierarchy.
-        GameObject tilePrefab = Instantiate(tileParentPrefab, new Vector3(0, 0, 0),
-                                            Quaternion.identity, gridParentTransform);
+        GameObject tile = Instantiate(tileParentPrefab, new Vector3(0, 0, 0),
+                                      Quaternion.identity, gridParentTransform);
 
         // With -90 about X, the prefab's local Z points world up.
-        tilePrefab.transform.localEulerAngles = new Vector3(-90, 0, 0);
-        tilePrefab.transform.localPosition = new Vector3(xCurrentPos, 0, zCurrentPos);
-        tilePrefab.name = $"Hex coord {xPos},{zPos}";
+        tile.transform.localEulerAngles = new Vector3(-90, 0, 0);
+        tile.transform.localPosition = new Vector3(xCurrentPos, 0, zCurrentPos);
+        tile.name = $"Hex coord {xPos},{zPos}";
 
-        Transform actualTile = tilePrefab.transform.GetChild(0);
+        Transform actualTile = tile.transform.GetChild(0);
         // The prefab needs at least one child. Height goes into that child's local z scale,
         // keeping its x and y scale.
         actualTile.localScale = new Vector3(actualTile.localScale.x, actualTile.localScale.y, newHeight);
@@ -418,8 +418,8 @@ public class GridSystem : MonoBehaviour
     public void SaveScene()
     {
         // Navmesh: Builds navmesh for the grid everytime the grid is updated.
-        NavMeshSurface[] allGameObjects = gridParentTransform.GetComponentsInChildren<NavMeshSurface>();
-        foreach (NavMeshSurface navMeshSurface in allGameObjects)
+        NavMeshSurface[] navMeshSurfaces = gridParentTransform.GetComponentsInChildren<NavMeshSurface>();
+        foreach (NavMeshSurface navMeshSurface in navMeshSurfaces)
         {
             navMeshSurface.BuildNavMesh();
         }

@@ -187,7 +187,7 @@ public class GridSystemBezierCurve
             }
             
             // Keeps the first-seen order and drops repeats by exact equality.
-            curve.CurrentCurvePointCoords = SortCurvePointGridPosList(totalCurvePoints);
+            curve.CurrentCurvePointCoords = RemoveDuplicateCurvePoints(totalCurvePoints);
             // Exact equality works because both sides are computed with the same spacing formula.
             // A position with no matching tile is dropped.
             curve.CurrentCurvePointGridCoords = ConvertGridPosToCoord(curve.CurrentCurvePointCoords);
@@ -292,9 +292,9 @@ public class GridSystemBezierCurve
             if (currentIndex + 3 < points.Count)
             {
                 // Calculate the control points position/coords at next points.
-                Vector3 prevPoint = points[currentIndex + 3] - currentPoint;
-                controlPointDir -= prevPoint.normalized;
-                controlPointLength[1] = -prevPoint.magnitude;
+                Vector3 nextPoint = points[currentIndex + 3] - currentPoint;
+                controlPointDir -= nextPoint.normalized;
+                controlPointLength[1] = -nextPoint.magnitude;
             }
             // The tangent points from the next anchor's side towards the previous one. If the two
             // directions cancel, Normalize leaves zero and both controls fall on the anchor.
@@ -330,17 +330,17 @@ public class GridSystemBezierCurve
         // B(t) = (1 - t)^3 * P0 + 3(1 - t)^2 * t * P1 + 3(1 - t) * t^2 * P2 + t^3 * P3
         float weight = 3f;
         float inverseCurvePos = 1 - posOnCurve;
-        float inverseCurvePosSqrt = inverseCurvePos * inverseCurvePos;
-        float inverseCurvePosTriple = inverseCurvePosSqrt * inverseCurvePos;
+        float inverseCurvePosSquared = inverseCurvePos * inverseCurvePos;
+        float inverseCurvePosTriple = inverseCurvePosSquared * inverseCurvePos;
         
-        float curvePosSqrt = posOnCurve * posOnCurve;
-        float curvePosTriple = curvePosSqrt * posOnCurve;
+        float curvePosSquared = posOnCurve * posOnCurve;
+        float curvePosTriple = curvePosSquared * posOnCurve;
 
         // First anchor point (1-t)^3 P0
         Vector3 firstAnchorPoint = inverseCurvePosTriple * p0;
         // Mid control points which connect to anchor points 3(1-t)^2 t P1 and 3(1-t) t^2 P2
-        Vector3 firstControlPoint = weight * inverseCurvePosSqrt * posOnCurve * p1;
-        Vector3 secondControlPoint = weight * inverseCurvePos * curvePosSqrt * p2;
+        Vector3 firstControlPoint = weight * inverseCurvePosSquared * posOnCurve * p1;
+        Vector3 secondControlPoint = weight * inverseCurvePos * curvePosSquared * p2;
         // Last anchor point t^3 P3
         Vector3 lastAnchorPoint = curvePosTriple * p3;
         return firstAnchorPoint + firstControlPoint + secondControlPoint + lastAnchorPoint;
@@ -352,7 +352,7 @@ public class GridSystemBezierCurve
     /// </summary>
     private Vector3 GetCurvePointGridPos(Vector3 curvePoint)
     {
-        float closestPoint = float.MaxValue;
+        float closestDistance = float.MaxValue;
         Vector3 gridPos = Vector3.zero;
         for (int j = 0; j < outerGrid.GridZLength; j++)
         {
@@ -370,9 +370,9 @@ public class GridSystemBezierCurve
                 Vector3 worldPos = new Vector3(xCurrentPos, 0, zCurrentPos);
                 float distance = Vector3.Distance(curvePoint, worldPos);
                 
-                if (closestPoint > distance)
+                if (closestDistance > distance)
                 {
-                    closestPoint = distance;
+                    closestDistance = distance;
                     gridPos = worldPos;
                 }
             }
@@ -381,7 +381,7 @@ public class GridSystemBezierCurve
         return gridPos;
     }
 
-    private List<Vector3> SortCurvePointGridPosList(List<Vector3> listCurvePointGridPos)
+    private List<Vector3> RemoveDuplicateCurvePoints(List<Vector3> listCurvePointGridPos)
     {
         List<Vector3> newListCurvePointGridPos = new List<Vector3>();
 
@@ -415,24 +415,24 @@ public class GridSystemBezierCurve
         {
             Vector3 mainWorldPos = listCurvePointGridPos[i];
             bool foundContainingCoord = false;
-            for (int zLength = 0; zLength < outerGrid.GridZLength; zLength++)
+            for (int z = 0; z < outerGrid.GridZLength; z++)
             {
-                for (int xLength = 0; xLength < outerGrid.GridXLength; xLength++)
+                for (int x = 0; x < outerGrid.GridXLength; x++)
                 {
-                    float xCurrentPos = xLength * tileXSpaceCorrection;
+                    float xCurrentPos = x * tileXSpaceCorrection;
                     // Has to be on ODD zPos are the rows that is odd
-                    if (zLength % 2 == 1)
+                    if (z % 2 == 1)
                     {
                         xCurrentPos += (tileXOddOffset * tileXSpaceCorrection);
                     }
                 
-                    float zCurrentPos = zLength * tileZSpaceCorrection;
+                    float zCurrentPos = z * tileZSpaceCorrection;
 
                     Vector3 worldPos = new Vector3(xCurrentPos, 0, zCurrentPos);
                     
                     if (mainWorldPos == worldPos)
                     {
-                        convertPosList.Add(new Vector3(xLength, 0, zLength));
+                        convertPosList.Add(new Vector3(x, 0, z));
                         foundContainingCoord = true;
                     }
 

@@ -22,16 +22,16 @@ public class Last : TargetType
 
         //all the distances will be higher then 0
         lastEnemy = null;
-        float distanceTraveled = 0f;
+        float remainingDistance = 0f;
 
         foreach (EnemyHitbox hitbox in _enemies)
         {
-            //get the distance traveled for enemy
-            float _distanceTraveled = hitbox.Enemy.GetComponent<EnemyMovement>().LastRemainingDistance;
+            //get the remaining distance for enemy
+            float _remainingDistance = hitbox.Enemy.GetComponent<EnemyMovement>().LastRemainingDistance;
             // Starts at 0, so only positive remaining distances can win.
-            if (_distanceTraveled != 0f && _distanceTraveled > distanceTraveled && !hitbox.Enemy.IsDead)
+            if (_remainingDistance != 0f && _remainingDistance > remainingDistance && !hitbox.Enemy.IsDead)
             {
-                distanceTraveled = _distanceTraveled;
+                remainingDistance = _remainingDistance;
                 lastEnemy = hitbox;
             }
         }

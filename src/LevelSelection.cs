@@ -103,17 +103,17 @@ public class LevelSelection : MonoBehaviour
             // is unlocked; otherwise they are hidden from selection.
             if (InOverview && level.levelBuilding.GetComponent<LevelSelection>().isUnlocked == true)
             {
-                foreach (GameObject buildings in level.extraBuildings)
+                foreach (GameObject building in level.extraBuildings)
                 {
-                    buildings.GetComponent<Outline>().enabled = true;
-                    buildings.GetComponent<LevelSelection>().InOverview = true;
+                    building.GetComponent<Outline>().enabled = true;
+                    building.GetComponent<LevelSelection>().InOverview = true;
                 }
             }
             else
             {
-                foreach (GameObject buildings in level.extraBuildings)
+                foreach (GameObject building in level.extraBuildings)
                 {
-                    buildings.GetComponent<Outline>().enabled = false;
+                    building.GetComponent<Outline>().enabled = false;
                 }
             }
         }

@@ -61,19 +61,19 @@ public class ShopItem : MonoBehaviour, IPointerEnterHandler, IPointerDownHandler
 
             // The argument is true when the player cannot afford the tower, which disables the
             // item.
-            ShopItemInteractable(lastCurrencyAmount < towerBase.TowerCost);
+            SetShopItemLocked(lastCurrencyAmount < towerBase.TowerCost);
         }
     }
 
     /// <summary>
     /// Method based on the currently available amount of currency it enables or disables a defense, with animations and changes in the button itself
     /// </summary>
-    /// <param name="state"></param>
-    private void ShopItemInteractable(bool state)
+    /// <param name="locked"></param>
+    private void SetShopItemLocked(bool locked)
     {
-        // state true means unaffordable: the button is locked, the icon is half transparent and
+        // locked means unaffordable: the button cannot be clicked, the icon is half transparent and
         // the cost shows red.
-        if (state)
+        if (locked)
         {
             btn.interactable = false;
             defenseImage.color = new Color(defenseImage.color.r, defenseImage.color.g, defenseImage.color.b, 0.5f);

@@ -37,37 +37,37 @@ public class TowerEnemyDetection : MonoBehaviour
     {
         for (int i = 0; i < enemies.Count; i++)//checks every enemie in the list if he was pulled down or whether he is still on the battlefield
         {
-            EnemyHitbox enemyToRemove = enemies[i];
+            EnemyHitbox enemy = enemies[i];
 
             // A destroyed Unity object compares equal to null, so this catches hitboxes that were
             // destroyed while still listed.
-            if(!enemyToRemove)//if the enemy was killed and changed to negative health then he will still be in the list and because of that an error can happen
+            if(!enemy)//if the enemy was killed and changed to negative health then he will still be in the list and because of that an error can happen
             {
-                enemyStates.Remove(enemyToRemove);
+                enemyStates.Remove(enemy);
                 // Removing at index i shifts the next enemy into slot i, so that enemy is skipped
                 // until the next step.
-                enemies.Remove(enemyToRemove);
+                enemies.Remove(enemy);
 
                 continue;
             }
 
-            if (!enemyStates.ContainsKey(enemyToRemove))//if enemy was removed by removedeadenemy, removing him
+            if (!enemyStates.ContainsKey(enemy))//if enemy was removed by removedeadenemy, removing him
             {
-                enemies.Remove(enemyToRemove);
+                enemies.Remove(enemy);
 
                 continue;
             }
 
-            if (!enemyStates[enemyToRemove])//if the state of the enemy still says false, then the enemy was pulled down and will be removed
+            if (!enemyStates[enemy])//if the state of the enemy still says false, then the enemy was pulled down and will be removed
             {
-                enemyToRemove.Enemy.EnemyDied -= RemoveDeadEnemy;
-                enemyStates.Remove(enemyToRemove);
-                enemies.Remove(enemyToRemove);
+                enemy.Enemy.EnemyDied -= RemoveDeadEnemy;
+                enemyStates.Remove(enemy);
+                enemies.Remove(enemy);
 
                 continue;
             }
 
-            enemyStates[enemyToRemove]=false;//if he is in detection he will add true again in OnTriggerStay
+            enemyStates[enemy]=false;//if he is in detection he will add true again in OnTriggerStay
         }
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Shared designer asset with an ammo type's base values. It exposes only getters, so per-tower
 /// changes go through an AmmoStats copy.
 /// </summary>
-[CreateAssetMenuAttribute(fileName = "Ammo", menuName = "Defenses/Tower/Create a new type of Ammo")]
+[CreateAssetMenu(fileName = "Ammo", menuName = "Defenses/Tower/Create a new type of Ammo")]
 public class AmmoBase : ScriptableObject
 {
   [SerializeField] 

@@ -103,11 +103,11 @@ public class BuffUnit : Unit
         {
             // Fades in at 0.25 and out at 0.6 per second, capped at the ring's original fade
             // value.
-            buffDecal.fadeFactor = Mathf.Clamp(buffDecal.fadeFactor += Time.deltaTime * 0.25f, 0, buffRingOpacity);
+            buffDecal.fadeFactor = Mathf.Clamp(buffDecal.fadeFactor + Time.deltaTime * 0.25f, 0, buffRingOpacity);
         }
         else
         {
-            buffDecal.fadeFactor = Mathf.Clamp(buffDecal.fadeFactor -= Time.deltaTime * .6f, 0, buffRingOpacity);
+            buffDecal.fadeFactor = Mathf.Clamp(buffDecal.fadeFactor - Time.deltaTime * .6f, 0, buffRingOpacity);
         }
 
         //Check if there are any buffs no need to go further

@@ -56,7 +56,7 @@ public class FloraSetup : MonoBehaviour
         // one of the two poses below, and the random angle then replaces it.
         if (transform.localRotation.x == 0)
         {
-            transform.localRotation = Quaternion.Euler(0 + 0, 0, rndRotation);
+            transform.localRotation = Quaternion.Euler(0, 0, rndRotation);
         }
         else
         {

@@ -424,6 +424,6 @@ public class GridSystem : MonoBehaviour
             navMeshSurface.BuildNavMesh();
         }
         
-        Debug.Log(("Saved"));
+        Debug.Log("Saved");
     }
 }

@@ -162,7 +162,7 @@ public class GridSystemBezierCurve
                     Vector3 p2 = points[curPointsCount + 2];
                     Vector3 p3 = points[curPointsCount + 3];
 
-                    float tValue = (float)k / (float)amountOfPoints;
+                    float tValue = (float)k / amountOfPoints;
                     Vector3[] calcPoints = new Vector3[5];
                     calcPoints[0] = GetCurvePointPos(p0, p1, p2, p3, tValue);
                     // Four extra points offset along ±x and ±z widen the road. With an offset of 0

@@ -76,7 +76,7 @@ public class GridSystemHelper
         if (gridParentTransform == null || gridSystemDB == null)
             return true;
 
-        if (gridSystemDB.Tiles == null || (gridSystemDB.Tiles != null && gridSystemDB.Tiles.Count == 0))
+        if (gridSystemDB.Tiles == null || gridSystemDB.Tiles.Count == 0)
         {
             if (gridParentTransform.childCount == 0) return true;
         }

@@ -4,7 +4,7 @@ using UnityEngine.Audio;
 /// <summary>
 /// Designer asset for one named clip with its own mixer group and playback settings.
 /// </summary>
-[CreateAssetMenuAttribute(fileName = "Sound", menuName = "Sound/Create a new Sound")]
+[CreateAssetMenu(fileName = "Sound", menuName = "Sound/Create a new Sound")]
 public class SoundBase : ScriptableObject
 {
   [SerializeField] 

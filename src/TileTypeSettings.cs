@@ -33,6 +33,6 @@ public class TileTypeSettings
     public bool IsHeightBelowMaxHeight(float currentHeight, float minGridHeight, float maxGridHeight)
     {
         float height = minGridHeight + (maxGridHeight - minGridHeight) * HeightThreshold;
-        return currentHeight <= height ? true : false;
+        return currentHeight <= height;
     }
 }

@@ -270,7 +270,7 @@ public class Tweener : MonoBehaviour
     /// </summary>
     private void NextAni()
     {
-        if (currentAni < animationTypes.Length - 1 && !allAnimationsAtOnce == true)
+        if (currentAni < animationTypes.Length - 1 && !allAnimationsAtOnce)
         {
             currentAni++;
 

@@ -195,7 +195,7 @@ public class WaveIndicator : MonoBehaviour, IPointerEnterHandler, IPointerClickH
         // The bonus is the fraction of showTime left, rounded up to tens. For example, 3.2 s of 10
         // gives 32, which becomes 40; a full 10 s gives 100.
         var timePercentage = SpawnManager.Instance.GetAndResetCountdown() / showTime;
-        var currencyModifier = (int) Mathf.CeilToInt((100 * timePercentage) / 10f) * 10;
+        var currencyModifier = Mathf.CeilToInt((100 * timePercentage) / 10f) * 10;
         PlayerManager.Instance.CurrencyAmount += currencyModifier;
         
         // The tutorial hint closes only on the first click.
